@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class CPcollisionChecker : MonoBehaviour
+{
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+    /// <summary>
+    /// Fires once per car leaving any checkpoint trigger; only the StartFinish-tagged trigger also
+    /// counts a lap and resets that car's lap timer.
+    /// </summary>
+    private void OnTriggerExit(Collider col)
+    {
+        var g = GameObject.Find("GameManager");
+        if (col.CompareTag("Player 1") || col.CompareTag("Player 2"))
+        {
+            if (gameObject.CompareTag("StartFinish"))
+            {
+                Debug.Log("MEMES");
+                // Laps starts at 0, so leaving the start line at race start already makes it 1.
+                col.GetComponent<PlayerLapCounter>().Laps += 1;
+                col.GetComponent<PlayerLapCounter>().notedLapTime = col.GetComponent<PlayerLapCounter>().laptime;
+                col.GetComponent<PlayerLapCounter>().notedLapTimeText.text = "Check: " + col.GetComponent<PlayerLapCounter>().notedLapTime;
+                col.GetComponent<PlayerLapCounter>().laptime = 0;
+            }
+            col.GetComponent<PlayerLapCounter>().checkpoints += 1;
+            // The shared index advances for either car, so it tracks the last checkpoint passed by
+            // anyone, not per player.
+            g.GetComponent<LapSystem>().index += 1;
+            // Wraps to 0 after the last checkpoint, keeping index valid for checkpoints[index] in
+            // LapSystem.
+            if (g.GetComponent<LapSystem>().index == g.GetComponent<LapSystem>().checkpoints.Count)
+            {
+                g.GetComponent<LapSystem>().index = 0;
+            }
+        }
+
+    }
+}

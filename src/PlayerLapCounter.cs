@@ -1,0 +1,76 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+public class PlayerLapCounter : MonoBehaviour
+{
+    public Text lapTimeText;
+    public Text notedLapTimeText;
+    public Text lapText;
+    public int Laps;
+    public int checkpoints;
+    public float laptime;
+    public float notedLapTime;
+    public float startTime;
+    // Use this for initialization
+    void Start()
+    {
+        Laps = 0;
+        checkpoints = 0;
+        startTime = Time.timeSinceLevelLoad;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        LapTimes();
+    }
+    void LapTimes()
+    {
+        var g = GameObject.Find("GameManager");
+
+        var maxLaps = g.GetComponent<LapSystem>().maxLaps; 
+        laptime += Time.deltaTime;
+        // Rounds to hundredths each frame, e.g. 12.346 becomes 12.35.
+        laptime = Mathf.Round(laptime * 100) / 100f;
+        lapTimeText.text = "Lap time: " + laptime;
+
+        if (gameObject.CompareTag("Player 1"))
+        {
+            lapText.text = "Lap: " + Laps.ToString() + " / " + maxLaps;
+            // Laps above maxLaps means finished; the car is frozen in place.
+            if (Laps > maxLaps)
+            {
+                var rb = GetComponent<Rigidbody>();
+                rb.constraints = RigidbodyConstraints.FreezeAll;
+
+                
+                // The win text appears only if this finished car is the current leader.
+                if (gameObject == g.GetComponent<LapSystem>().first)
+                {
+                    g.GetComponent<LapSystem>().winText.enabled = true;
+                    
+                }
+
+
+
+            }
+        }
+        if (gameObject.CompareTag("Player 2"))
+        {
+            lapText.text = "Lap: " + Laps.ToString() + " / " + maxLaps;
+            if (Laps > maxLaps)
+            {
+                var rb = GetComponent<Rigidbody>();
+                rb.constraints = RigidbodyConstraints.FreezeAll;
+                
+                
+                if (gameObject == g.GetComponent<LapSystem>().first)
+                {
+                    g.GetComponent<LapSystem>().winText.enabled = true;
+                    
+                }
+            }
+        }
+    }
+}
