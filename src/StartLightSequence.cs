@@ -37,7 +37,7 @@ public class StartLightSequence : MonoBehaviour
     {
         var audio = GetComponent<AudioSource>();
         audio.clip = honk[0];
-        if (i < Lights.Length)
+        if (i < Lights.Length - 1)
         {
             i++;
             raw.texture = Lights[i];
