@@ -133,7 +133,7 @@ public static class Race
         Box("Ground", new Vector3(16, -1.1f, 18), new Vector3(60, 1, 60));
         Box("Tunnel", new Vector3(32, 0, 31), new Vector3(8, 10, 8), "tunnel").isTrigger = true;
         Box("Slope", new Vector3(32, -0.9f, 5), new Vector3(8, 1, 8), "slope").transform.rotation = Quaternion.Euler(-20, 0, 0);
-        Box("Respawn", new Vector3(16, -10.6f, 60), new Vector3(60, 20, 8)).gameObject.AddComponent<Respawning>();
+        Box("Respawn", new Vector3(16, -10.5f, 60), new Vector3(60, 20, 8)).gameObject.AddComponent<Respawning>();
     }
 
     static BoxCollider Box(string name, Vector3 position, Vector3 size, string tag = "Untagged", Vector3 center = default)
@@ -153,13 +153,13 @@ public static class Race
     {
         var car = new GameObject(name) { tag = name };
         car.transform.position = position;
-        car.AddComponent<Rigidbody>();
+        car.AddComponent<Rigidbody>().mass = 20;
         car.AddComponent<BoxCollider>().size = new Vector3(2, 1, 4);
         car.AddComponent<AudioSource>();
         var movement = car.AddComponent<PlayerCarMovement>();
         movement.maxSpeed = 30;
         movement.turningspeed = 90;
-        movement.drift = 2;
+        movement.drift = 20;
         movement.caster = car;
         movement.par = car.AddComponent<ParticleSystem>();
         var laps = car.AddComponent<PlayerLapCounter>();

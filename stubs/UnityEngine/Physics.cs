@@ -105,16 +105,23 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Hits the nearest box that the ray meets, skipping boxes that hold its origin.</summary>
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) =>
+            SphereCast(origin, 0, direction, out hitInfo);
+
+        /// <summary>
+        /// Hits the nearest box that the ray meets, each box widened by the radius across the ray (the code
+        /// casts straight down), skipping boxes that hold the origin.
+        /// </summary>
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo)
         {
             hitInfo = default;
             float best = float.PositiveInfinity;
+            N.Vector3 o = origin.n, d = direction.n, pad = radius * (N.Vector3.One - N.Vector3.Abs(d));
             foreach (var box in Boxes())
             {
-                N.Vector3 lo = box.Min, hi = box.Max, o = origin.n, d = direction.n;
+                N.Vector3 lo = box.Min, hi = box.Max;
                 if (o.X > lo.X && o.Y > lo.Y && o.Z > lo.Z && o.X < hi.X && o.Y < hi.Y && o.Z < hi.Z) continue;
-                N.Vector3 t1 = (lo - o) / d, t2 = (hi - o) / d, near = N.Vector3.Min(t1, t2), far = N.Vector3.Max(t1, t2);
+                N.Vector3 t1 = (lo - pad - o) / d, t2 = (hi + pad - o) / d, near = N.Vector3.Min(t1, t2), far = N.Vector3.Max(t1, t2);
                 float enter = Math.Max(0, Math.Max(near.X, Math.Max(near.Y, near.Z))), exit = Math.Min(far.X, Math.Min(far.Y, far.Z));
                 if (enter <= exit && enter < best)
                 {
@@ -124,9 +131,5 @@ namespace UnityEngine
             }
             return best < float.PositiveInfinity;
         }
-
-        /// <summary>Cast as a ray: the radius makes no difference here.</summary>
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo) =>
-            Raycast(origin, direction, out hitInfo);
     }
 }
