@@ -66,7 +66,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying = true;
+        internal bool isPlaying = true;
         public void Stop() => isPlaying = false;
     }
 
