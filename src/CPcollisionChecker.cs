@@ -27,9 +27,9 @@ public class CPcollisionChecker : MonoBehaviour
                 col.GetComponent<PlayerLapCounter>().laptime = 0;
             }
             col.GetComponent<PlayerLapCounter>().checkpoints += 1;
-            // The shared index advances for either car, so it tracks the last checkpoint passed by
-            // anyone, not per player.
-            g.GetComponent<LapSystem>().index += 1;
+            // The shared index is the next checkpoint of the car that left one last, so when both
+            // cars are tied it is the checkpoint both are heading for.
+            g.GetComponent<LapSystem>().index = col.GetComponent<PlayerLapCounter>().checkpoints % g.GetComponent<LapSystem>().checkpoints.Count;
             // Wraps to 0 after the last checkpoint, keeping index valid for checkpoints[index] in
             // LapSystem.
             if (g.GetComponent<LapSystem>().index == g.GetComponent<LapSystem>().checkpoints.Count)

@@ -229,6 +229,18 @@ public class JobTests
         Assert.Equal(leader + " is in the lead!", Get<Text>("Position").text);
     }
 
+    [Fact]
+    public void OnATieTheCarNearerTheNextCheckpointLeads()
+    {
+        Racing();
+        Race.Hold(0.96f, "Gas", "Joystick2Button0");
+        Race.Hold(0.26f, "Joystick2Button0");
+        Race.Hold(1.5f);
+        Assert.Equal(1, Get<PlayerLapCounter>("Player 1").checkpoints);
+        Assert.Equal(1, Get<PlayerLapCounter>("Player 2").checkpoints);
+        Assert.Equal("Player 2 is in the lead!", Get<Text>("Position").text);
+    }
+
     [Theory]
     [InlineData(3, 0, false, false)]
     [InlineData(4, 0, true, true)]
