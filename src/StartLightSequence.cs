@@ -48,6 +48,7 @@ public class StartLightSequence : MonoBehaviour
         // cars and hides the lights.
         if (i == Lights.Length - 1)
         {
+            CancelInvoke("ChangeLights");
             StartCoroutine("LightsOff");
             
         }

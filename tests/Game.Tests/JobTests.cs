@@ -103,8 +103,10 @@ public class JobTests
         Assert.Equal("last honk", Get<AudioSource>("Lights").played.name);
         Assert.True(Get<StartLightSequence>("Lights").sequenceComplete);
         Assert.Equal(3, Get<StartLightSequence>("Lights").i);
+        Get<AudioSource>("Lights").played = null;
         Race.Hold(2);
         Assert.False(Get<RawImage>("Lights").enabled);
+        Assert.Null(Get<AudioSource>("Lights").played);
     }
 
     [Fact]
