@@ -22,7 +22,7 @@ public class CPcollisionChecker : MonoBehaviour
                 Debug.Log("MEMES");
                 // Laps starts at 0, so leaving the start line at race start already makes it 1.
                 col.GetComponent<PlayerLapCounter>().Laps += 1;
-                col.GetComponent<PlayerLapCounter>().notedLapTime = col.GetComponent<PlayerLapCounter>().laptime;
+                col.GetComponent<PlayerLapCounter>().notedLapTime = Mathf.Round(col.GetComponent<PlayerLapCounter>().laptime * 100) / 100f;
                 col.GetComponent<PlayerLapCounter>().notedLapTimeText.text = "Check: " + col.GetComponent<PlayerLapCounter>().notedLapTime;
                 col.GetComponent<PlayerLapCounter>().laptime = 0;
             }

@@ -31,9 +31,8 @@ public class PlayerLapCounter : MonoBehaviour
 
         var maxLaps = g.GetComponent<LapSystem>().maxLaps; 
         laptime += Time.deltaTime;
-        // Rounds to hundredths each frame, e.g. 12.346 becomes 12.35.
-        laptime = Mathf.Round(laptime * 100) / 100f;
-        lapTimeText.text = "Lap time: " + laptime;
+        // Shows hundredths, e.g. 12.346 as 12.35.
+        lapTimeText.text = "Lap time: " + Mathf.Round(laptime * 100) / 100f;
 
         if (gameObject.CompareTag("Player 1"))
         {
