@@ -40,7 +40,6 @@ public class PlayerCarMovement : MonoBehaviour
         if (go == true)
         {
             movement();
-            checkGrounded();
             grounded = checkGrounded();
             Debug.Log(grounded);
 
