@@ -14,7 +14,7 @@ public class CPcollisionChecker : MonoBehaviour
     /// </summary>
     private void OnTriggerExit(Collider col)
     {
-        var g = GameObject.Find("GameManager");
+        var gameManager = GameObject.Find("GameManager");
         if (col.CompareTag("Player 1") || col.CompareTag("Player 2"))
         {
             if (gameObject.CompareTag("StartFinish"))
@@ -29,12 +29,12 @@ public class CPcollisionChecker : MonoBehaviour
             col.GetComponent<PlayerLapCounter>().checkpoints += 1;
             // The shared index is the next checkpoint of the car that left one last, so when both
             // cars are tied it is the checkpoint both are heading for.
-            g.GetComponent<LapSystem>().index = col.GetComponent<PlayerLapCounter>().checkpoints % g.GetComponent<LapSystem>().checkpoints.Count;
+            gameManager.GetComponent<LapSystem>().index = col.GetComponent<PlayerLapCounter>().checkpoints % gameManager.GetComponent<LapSystem>().checkpoints.Count;
             // Wraps to 0 after the last checkpoint, keeping index valid for checkpoints[index] in
             // LapSystem.
-            if (g.GetComponent<LapSystem>().index == g.GetComponent<LapSystem>().checkpoints.Count)
+            if (gameManager.GetComponent<LapSystem>().index == gameManager.GetComponent<LapSystem>().checkpoints.Count)
             {
-                g.GetComponent<LapSystem>().index = 0;
+                gameManager.GetComponent<LapSystem>().index = 0;
             }
         }
 

@@ -27,9 +27,9 @@ public class PlayerLapCounter : MonoBehaviour
     }
     void LapTimes()
     {
-        var g = GameObject.Find("GameManager");
+        var gameManager = GameObject.Find("GameManager");
 
-        var maxLaps = g.GetComponent<LapSystem>().maxLaps; 
+        var maxLaps = gameManager.GetComponent<LapSystem>().maxLaps; 
         laptime += Time.deltaTime;
         // Shows hundredths, e.g. 12.346 as 12.35.
         lapTimeText.text = "Lap time: " + Mathf.Round(laptime * 100) / 100f;
@@ -45,9 +45,9 @@ public class PlayerLapCounter : MonoBehaviour
 
                 
                 // The win text appears only if this finished car is the current leader.
-                if (gameObject == g.GetComponent<LapSystem>().first)
+                if (gameObject == gameManager.GetComponent<LapSystem>().first)
                 {
-                    g.GetComponent<LapSystem>().winText.enabled = true;
+                    gameManager.GetComponent<LapSystem>().winText.enabled = true;
                     
                 }
 
@@ -64,9 +64,9 @@ public class PlayerLapCounter : MonoBehaviour
                 rb.constraints = RigidbodyConstraints.FreezeAll;
                 
                 
-                if (gameObject == g.GetComponent<LapSystem>().first)
+                if (gameObject == gameManager.GetComponent<LapSystem>().first)
                 {
-                    g.GetComponent<LapSystem>().winText.enabled = true;
+                    gameManager.GetComponent<LapSystem>().winText.enabled = true;
                     
                 }
             }
