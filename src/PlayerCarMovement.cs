@@ -35,9 +35,7 @@ public class PlayerCarMovement : MonoBehaviour
     void FixedUpdate()
     {
         // Nothing moves until the start lights finish their sequence.
-        var go = GameObject.Find("Lights").GetComponent<StartLightSequence>().sequenceComplete;
-
-        if (go == true)
+        if (GameObject.Find("Lights").GetComponent<StartLightSequence>().sequenceComplete)
         {
             movement();
             grounded = checkGrounded();
