@@ -21,7 +21,7 @@ public class JobTests
     static void Racing()
     {
         ToRace();
-        Race.Hold(0.02f, "Space");
+        Race.Hold(Host.frame, "Space");
         Race.Hold(5.2f);
     }
 
@@ -67,7 +67,7 @@ public class JobTests
         Assert.True(Get<Text>("Waiting").enabled);
         Assert.Equal(0.001f, Time.timeScale);
         Assert.Equal(Vector3.zero, Car.position);
-        Race.Hold(0.02f, "Space");
+        Race.Hold(Host.frame, "Space");
         Assert.False(Get<Text>("Waiting").enabled);
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(new Rect(0, 0.5f, 1, 0.5f), Get<Camera>("Player 1 camera").rect);
@@ -90,7 +90,7 @@ public class JobTests
     public void StartLightsStepThenLetTheCarsGo()
     {
         ToRace();
-        Race.Hold(0.02f, "Space");
+        Race.Hold(Host.frame, "Space");
         Race.Hold(2.1f, "Gas", "Joystick2Button0");
         Assert.Equal("red 1", Get<RawImage>("Lights").texture.name);
         Assert.Equal("honk", Get<AudioSource>("Lights").played.name);
@@ -142,7 +142,7 @@ public class JobTests
         Race.Hold(0.3f, "Gas", "p1stick=1", "Joystick1Button7");
         Assert.True(Car.rotation.eulerAngles.y > 35);
         Assert.True(Car.position.x < 1.9f);
-        Race.Hold(0.02f, "Gas");
+        Race.Hold(Host.frame, "Gas");
         Assert.Equal(0.8f, Get<Rigidbody>("Player 1").drag);
         Assert.Equal(0.5f, Get<Rigidbody>("Player 1").angularDrag);
     }
